@@ -568,7 +568,7 @@ namespace RendaRa
 
 			if(AspectRatio==true)
 			{
-				if(AspectRatioValue!=update_size.Width/update_size.Height)
+				if(AspectRatioValue!=(double)update_size.Width/update_size.Height)
 				{
 					// For ratios above 1 the height is kept and the width derived from it;
 					// otherwise the width is kept and the height derived.
