@@ -180,7 +180,7 @@ namespace RendaRa.Tests
 		}
 
 		[Fact]
-		public void AspectRatioDragFollowsTheLargerChange()
+		public void AspectRatioDragFollowsTheLargerChangeAndKeepsMiddleHandlesCentred()
 		{
 			frame.AspectRatio=true;
 			frame.AspectRatioValue=2;
@@ -189,18 +189,10 @@ namespace RendaRa.Tests
 			AssertBounds(50,40,220,110);
 			DragHandle(7,4,20);
 			AssertBounds(50,40,260,130);
-		}
-
-		[Fact]
-		public void AspectRatioMiddleHandleKeepsTheFrameCentred()
-		{
-			frame.AspectRatio=true;
-			frame.AspectRatioValue=2;
-			Set(50,40,200,100);
 			DragHandle(4,20,0);
-			AssertBounds(50,35,220,110);
+			AssertBounds(50,35,280,140);
 			DragHandle(6,0,10);
-			AssertBounds(40,35,240,120);
+			AssertBounds(40,35,300,150);
 		}
 
 		[Fact]
