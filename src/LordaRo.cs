@@ -185,11 +185,13 @@ namespace RendaRa
 		{
 			update_location=this.Location;
 			update_size=this.Size;
+			base.OnLocationChanged(e);
 		}
 		protected override void OnSizeChanged(EventArgs e)
 		{
 			update_location=this.Location;
 			update_size=this.Size;
+			base.OnSizeChanged(e);
 		}
 
 		/// <summary>
@@ -387,10 +389,10 @@ namespace RendaRa
 						_mouse_position=new Point(_mouse_position.X,0);
 					if(Parent!=null)
 					{
-						if(_mouse_position.X>Parent.Width-Width)
-							_mouse_position=new Point(Parent.Width-Width,_mouse_position.Y);
-						if(_mouse_position.Y>Parent.Height-Height)
-							_mouse_position=new Point(_mouse_position.X,Parent.Height-Height);
+						if(_mouse_position.X>Parent.ClientSize.Width-Width)
+							_mouse_position=new Point(Parent.ClientSize.Width-Width,_mouse_position.Y);
+						if(_mouse_position.Y>Parent.ClientSize.Height-Height)
+							_mouse_position=new Point(_mouse_position.X,Parent.ClientSize.Height-Height);
 					}
 					// Tries both axes, then X only, then Y only. A move blocked on one axis still
 					// slides along the other edge.
@@ -441,8 +443,8 @@ namespace RendaRa
 		private void user_paint(Graphics g)
 		{
             
-			SolidBrush _color_brush=new SolidBrush(ForeColor);
-			g.FillRectangle(_color_brush, ClientRectangle);
+			using(SolidBrush _color_brush=new SolidBrush(ForeColor))
+				g.FillRectangle(_color_brush, ClientRectangle);
 		}
 		protected override void OnPaint(PaintEventArgs e)
 		{
@@ -610,9 +612,9 @@ namespace RendaRa
 			int _height=update_size.Height;
 			int _x=update_location.X;
 			int _y=update_location.Y;
-			// Bounds are the parent's own area starting at (0,0), matching the child coordinates
+			// Bounds are the parent's client area starting at (0,0), matching the child coordinates
 			// in which Location is expressed.
-			boundary_rect=new Rectangle(0,0,Parent.Width, Parent.Height);
+			boundary_rect=new Rectangle(0,0,Parent.ClientSize.Width, Parent.ClientSize.Height);
 			// Handle top-left corners: the corners, the edge midpoints, and the corners again, in
 			// row order. This order must match the coefficient tables and the _cursor array.
 			Point[] _llc_point=new Point[no_of_label];
@@ -645,6 +647,7 @@ namespace RendaRa
 			// Cutting out the inner rectangle leaves only a border ring. Clicks in the hole reach
 			// the parent, which is why the parentMouse methods exist.
 			_control_region.Exclude(_resize_region);
+			_resize_region.Dispose();
 			
 			// Labels are created once, on the first paint, and only repositioned after that. The
 			// Tag holds the index that Label_MouseDown reads back.
@@ -679,9 +682,14 @@ namespace RendaRa
 				// Each handle is added to the region so the parts lying outside the ring stay
 				// visible and clickable.
 				_control_region.Union(_region_new_con_rectangle);
+				_region_new_con_rectangle.Dispose();
 			}
+			Region _old_region=Region;
 			Region=_control_region;
-			CreateGraphics().Clip=_control_region;
+			if(_old_region!=null)
+				_old_region.Dispose();
+			using(Graphics _graphics=CreateGraphics())
+				_graphics.Clip=_control_region;
 
 			// Applies the pending geometry. Setting Location and Size here raises
 			// OnLocationChanged and OnSizeChanged, which copy the values back unchanged.

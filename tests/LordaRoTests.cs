@@ -19,6 +19,7 @@ namespace RendaRa.Tests
 		LordaRo frame=new LordaRo();
 		string notice;
 		int moves, resizes;
+		Timer timer=new Timer();
 
 		public LordaRoTests()
 		{
@@ -35,7 +36,6 @@ namespace RendaRa.Tests
 			frame.ControlMove+=delegate{moves++;};
 			frame.ControlResize+=delegate{resizes++;};
 			// The demo notice is modal: a timer closes it as a user would.
-			Timer timer=new Timer();
 			timer.Interval=100;
 			timer.Tick+=delegate
 			{
@@ -51,12 +51,12 @@ namespace RendaRa.Tests
 			};
 			timer.Start();
 			form.Show();
-			timer.Dispose();
 			frame.Refresh();
 		}
 
 		public void Dispose()
 		{
+			timer.Dispose();
 			form.Dispose();
 		}
 
@@ -161,6 +161,11 @@ namespace RendaRa.Tests
 			Set(50,40,100,60);
 			DragHandle(7,400,20);
 			AssertBounds(50,40,350,60);
+			// A bordered parent's edge is its client area's.
+			parent.BorderStyle=BorderStyle.FixedSingle;
+			Set(50,40,100,60);
+			DragHandle(7,400,20);
+			AssertBounds(50,40,parent.ClientSize.Width-50,60);
 		}
 
 		[Fact]
@@ -209,6 +214,9 @@ namespace RendaRa.Tests
 			AssertBounds(50,40,100,60);
 			Drag(frame,new Point(4,30),new Point(-100,50));
 			AssertBounds(0,60,100,60);
+			parent.BorderStyle=BorderStyle.FixedSingle;
+			Drag(frame,new Point(4,30),new Point(500,30));
+			AssertBounds(parent.ClientSize.Width-100,60,100,60);
 		}
 
 		[Fact]
@@ -273,12 +281,17 @@ namespace RendaRa.Tests
 		[Fact]
 		public void MoveResizeAndScaleRaiseTheirEvents()
 		{
+			int moved=0, sized=0;
+			frame.LocationChanged+=delegate{moved++;};
+			frame.SizeChanged+=delegate{sized++;};
 			Drag(frame,new Point(4,30),new Point(34,50));
 			Assert.Equal(new int[]{1,0},new int[]{moves,resizes});
 			DragHandle(7,10,10);
 			Assert.Equal(new int[]{2,1},new int[]{moves,resizes});
 			frame.ScrollHandle(true);
 			Assert.Equal(new int[]{3,2},new int[]{moves,resizes});
+			frame.Refresh();
+			Assert.Equal(new int[]{2,2},new int[]{moved,sized});
 		}
 	}
 }
