@@ -27,7 +27,7 @@ namespace RendaRa
 		private int current_label_index=-1;
 		private int _wheel_delta=10;
 		/// <summary>
-		/// Indexed by handle: 0..7 are the drag labels (see _llc_point in updateControl), 8 is
+		/// Indexed by handle: 0..7 are the drag labels (see _label_corner in updateControl), 8 is
 		/// wheel-grow and 9 is wheel-shrink. A location coefficient is the share of the size change
 		/// by which the origin shifts.
 		/// </summary>
@@ -617,37 +617,34 @@ namespace RendaRa
 			boundary_rect=new Rectangle(0,0,Parent.ClientSize.Width, Parent.ClientSize.Height);
 			// Handle top-left corners: the corners, the edge midpoints, and the corners again, in
 			// row order. This order must match the coefficient tables and the _cursor array.
-			Point[] _llc_point=new Point[no_of_label];
-			_llc_point[0]=new Point(0,0);
-			_llc_point[1]=new Point((_width-_resize_label_size.Width)/2,0);
-			_llc_point[2]=new Point(_width-_resize_label_size.Width,0);
-			_llc_point[3]=new Point(0,(_height-_resize_label_size.Height)/2);
-			_llc_point[4]=new Point(_width-_resize_label_size.Width,(_height-_resize_label_size.Height)/2);
-			_llc_point[5]=new Point(0,_height-_resize_label_size.Height);
-			_llc_point[6]=new Point((_width-_resize_label_size.Width)/2,_height-_resize_label_size.Height);
-			_llc_point[7]=new Point(_width-_resize_label_size.Width,_height-_resize_label_size.Height);
+			Point[] _label_corner=new Point[no_of_label];
+			_label_corner[0]=new Point(0,0);
+			_label_corner[1]=new Point((_width-_resize_label_size.Width)/2,0);
+			_label_corner[2]=new Point(_width-_resize_label_size.Width,0);
+			_label_corner[3]=new Point(0,(_height-_resize_label_size.Height)/2);
+			_label_corner[4]=new Point(_width-_resize_label_size.Width,(_height-_resize_label_size.Height)/2);
+			_label_corner[5]=new Point(0,_height-_resize_label_size.Height);
+			_label_corner[6]=new Point((_width-_resize_label_size.Width)/2,_height-_resize_label_size.Height);
+			_label_corner[7]=new Point(_width-_resize_label_size.Width,_height-_resize_label_size.Height);
 
 			
-			Point _ccordinate=new Point(0,0);
-			Rectangle _temp_rectangle=new Rectangle(_ccordinate.X,_ccordinate.Y,
-				_width,_height);
 			// The frame outline is inset by half a handle so handles straddle it. Example: for
 			// 100x60 with 6x6 handles and border 2, the outline is (3,3,94,54) and the hole is
 			// (5,5,90,50).
-			Rectangle _new_rectangle=new Rectangle(_temp_rectangle.X+_resize_label_size.Width/2,
-				_temp_rectangle.Y+_resize_label_size.Height/2,_temp_rectangle.Width-_resize_label_size.Width,
-				_temp_rectangle.Height-_resize_label_size.Height);
-			Rectangle _resize_rectangle=new Rectangle(_new_rectangle.X+_border_width,
-				_new_rectangle.Y+_border_width,
-				_new_rectangle.Width-2*_border_width,_new_rectangle.Height-2*_border_width);
+			Rectangle _outline_rectangle=new Rectangle(_resize_label_size.Width/2,
+				_resize_label_size.Height/2,_width-_resize_label_size.Width,
+				_height-_resize_label_size.Height);
+			Rectangle _hole_rectangle=new Rectangle(_outline_rectangle.X+_border_width,
+				_outline_rectangle.Y+_border_width,
+				_outline_rectangle.Width-2*_border_width,_outline_rectangle.Height-2*_border_width);
 
-			Region _control_region =new Region(_new_rectangle);
-			Region _resize_region=new Region(_resize_rectangle);
+			Region _control_region =new Region(_outline_rectangle);
+			Region _hole_region=new Region(_hole_rectangle);
 
 			// Cutting out the inner rectangle leaves only a border ring. Clicks in the hole reach
 			// the parent, which is why the parentMouse methods exist.
-			_control_region.Exclude(_resize_region);
-			_resize_region.Dispose();
+			_control_region.Exclude(_hole_region);
+			_hole_region.Dispose();
 			
 			// Labels are created once, on the first paint, and only repositioned after that. The
 			// Tag holds the index that Label_MouseDown reads back.
@@ -657,15 +654,13 @@ namespace RendaRa
 				Cursors.SizeWE,Cursors.SizeWE,Cursors.SizeNESW,Cursors.SizeNS,Cursors.SizeNWSE};
 			for(int i=0;i<no_of_label;i++)
 			{
-				Rectangle new_con_rectangle=new Rectangle(_llc_point[i].X,
-					_llc_point[i].Y,_resize_label_size.Width,
-					_resize_label_size.Height);
+				Rectangle _label_rectangle=new Rectangle(_label_corner[i],_resize_label_size);
 				if(labels[i]==null)
 				{
 					labels[i]=new Label();
-					labels[i].Location=new Point(_llc_point[i].X,_llc_point[i].Y);
+					labels[i].Location=_label_corner[i];
 					labels[i].Name="Labels "+i;
-					labels[i].Size=new Size(_resize_label_size.Width,_resize_label_size.Height);
+					labels[i].Size=_resize_label_size;
 					labels[i].TabIndex=0;
 					labels[i].BackColor=Color.White;
 					labels[i].ForeColor=Color.White;
@@ -677,12 +672,12 @@ namespace RendaRa
 					Controls.Add(labels[i]);
 					labels[i].BringToFront();
 				}
-				labels[i].Location=new_con_rectangle.Location;
-				Region _region_new_con_rectangle=new Region(new_con_rectangle);
+				labels[i].Location=_label_rectangle.Location;
+				Region _label_region=new Region(_label_rectangle);
 				// Each handle is added to the region so the parts lying outside the ring stay
 				// visible and clickable.
-				_control_region.Union(_region_new_con_rectangle);
-				_region_new_con_rectangle.Dispose();
+				_control_region.Union(_label_region);
+				_label_region.Dispose();
 			}
 			Region _old_region=Region;
 			Region=_control_region;
