@@ -41,7 +41,7 @@ namespace RendaRa
 		Label[] labels;
 		private Size minimum_size;
 		private RectangleF boundary_rect ;
-		private PointF current_label_location;
+		private PointF last_cursor_position;
 		private PointF label_cursor_position;
 
 		private Cursor move_cursor;
@@ -253,12 +253,11 @@ namespace RendaRa
 			{
 				// Screen coordinates are used because the label moves during the drag, so
 				// label-relative coordinates would not stay stable.
-				PointF _current_position=(PointF)Cursor.Position;
-				PointF mouse_delta=new PointF(_current_position.X-current_label_location.X,
-					_current_position.Y-current_label_location.Y);
+				PointF _current_position=Cursor.Position;
+				PointF mouse_delta=new PointF(_current_position.X-last_cursor_position.X,
+					_current_position.Y-last_cursor_position.Y);
 				PointF final_location=new PointF();SizeF final_size=new SizeF();
 				SizeF _deltasize=new SizeF(0,0);
-				PointF _location_coefficient=location_coefficient[current_label_index];
 				SizeF _size_coefficient=size_coefficient[current_label_index];
 				if(mouse_delta==new PointF(0,0))
 					return;
@@ -273,8 +272,7 @@ namespace RendaRa
 				// instead of refusing the whole move. The loop ends when the delta reaches (0,0).
 				while(true)
 				{
-					bool _accept_flag=false;
-					_accept_flag=calculate_newDimention(current_label_index,mouse_delta,ref final_location, ref final_size);
+					bool _accept_flag=calculate_newDimention(current_label_index,mouse_delta,ref final_location, ref final_size);
 					if(_accept_flag)
 					{
 						update_location=new Point((int)final_location.X,(int)final_location.Y);
@@ -288,7 +286,7 @@ namespace RendaRa
 						labels[current_label_index].PointToScreen(new Point((int)label_cursor_position.X,
 						(int)label_cursor_position.Y));
 						//note refresh point
-						current_label_location=(PointF)Cursor.Position;
+						last_cursor_position=Cursor.Position;
 						break;
 					}
 					else
@@ -313,7 +311,7 @@ namespace RendaRa
 		{
 			Label _source=(Label)sender;
 			current_label_index=(int)_source.Tag;
-			current_label_location=(PointF)Cursor.Position;
+			last_cursor_position=Cursor.Position;
 			label_cursor_position=e.Location;
 		}
 		private void Label_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
