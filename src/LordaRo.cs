@@ -495,9 +495,6 @@ namespace RendaRa
 			{
 				if(e.Button==MouseButtons.Left)
 				{
-					Point _location= new Point();
-					_location.X=e.Location.X-Location.X;
-					_location.Y=e.Location.Y-Location.Y;
 					MouseEventArgs _mouse_position=new MouseEventArgs
 						(e.Button,e.Clicks,0,0,e.Delta);
 					CropControl_MouseUp(this,_mouse_position);
@@ -534,7 +531,6 @@ namespace RendaRa
 					Point _location= new Point();
 					_location.X=e.Location.X-Location.X;
 					_location.Y=e.Location.Y-Location.Y;
-					MouseEventArgs _mouse_position=new MouseEventArgs(e.Button,e.Clicks,_location.X,_location.Y,e.Delta);
 					if(ClientRectangle.Contains(_location)==true )
 						return true;
 				}
