@@ -199,7 +199,7 @@ namespace RendaRa
 		/// only if both the top-left and bottom-right pixels lie inside boundary_rect and the size
 		/// is at least minimum_size.
 		/// </summary>
-		private bool calculate_newDimention(int label_index, PointF mouse_delta, ref PointF final_location, ref SizeF final_size)
+		private bool calculate_newDimension(int label_index, PointF mouse_delta, ref PointF final_location, ref SizeF final_size)
 		{
 			SizeF _newsize=new SizeF(this.Width,this.Height);
 			PointF _newlocation=new PointF(0,0);
@@ -272,7 +272,7 @@ namespace RendaRa
 				// instead of refusing the whole move. The loop ends when the delta reaches (0,0).
 				while(true)
 				{
-					bool _accept_flag=calculate_newDimention(current_label_index,mouse_delta,ref final_location, ref final_size);
+					bool _accept_flag=calculate_newDimension(current_label_index,mouse_delta,ref final_location, ref final_size);
 					if(_accept_flag)
 					{
 						update_location=new Point((int)final_location.X,(int)final_location.Y);
@@ -339,13 +339,13 @@ namespace RendaRa
 			{
 				label_index=no_of_label;
 				mouse_delta=new PointF(WheelDelta,WheelDelta);
-				_accept_flag=calculate_newDimention(label_index,mouse_delta,ref final_location, ref final_size);
+				_accept_flag=calculate_newDimension(label_index,mouse_delta,ref final_location, ref final_size);
 			}
 			else if(_scroll_multiplier<0)
 			{
 				label_index=no_of_label+1;
 				mouse_delta=new PointF(WheelDelta,WheelDelta);
-				_accept_flag=calculate_newDimention(label_index,mouse_delta,ref final_location, ref final_size);
+				_accept_flag=calculate_newDimension(label_index,mouse_delta,ref final_location, ref final_size);
 			}
 			if(_accept_flag)
 			{
